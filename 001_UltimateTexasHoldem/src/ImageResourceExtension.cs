@@ -1,0 +1,21 @@
+using System;
+using System.ComponentModel;
+using System.Reflection;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace UltimateTexasHoldem
+{
+	[ContentProperty(nameof(Source))]
+	[DesignTimeVisible(false)]
+	public class ImageResourceExtension : IMarkupExtension
+	{
+		public string Source { get; set; }
+		public object ProvideValue(IServiceProvider serviceProvider)
+		{
+			if (Source == null)
+				return null;
+			return ImageSource.FromResource(Source, typeof(ImageResourceExtension).GetTypeInfo().Assembly);
+		}
+	}
+}
