@@ -5,11 +5,10 @@ using System.Timers;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using DeckHelper;
+using static UltimateTexasHoldem.DeckHelper;
 using Plugin.SimpleAudioPlayer;
 using Xamarin.Essentials;
 using Valvonix.WheelPickerForms;
-using Plugin.MtAdmob;
 using Plugin.InAppBilling;
 using static UltimateTexasHoldem.Theme;
 

@@ -1,4 +1,3 @@
-using Plugin.MtAdmob;
 using Plugin.SimpleAudioPlayer;
 using System;
 using System.Diagnostics;
@@ -12,7 +11,7 @@ namespace UltimateTexasHoldem
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MainPage : ContentPage
     {
-        async Task<bool> AppPurchase()
+        async Task<bool> MakePurchase()
         {
             var billing = Plugin.InAppBilling.CrossInAppBilling.Current;
             if (Debugger.IsAttached)

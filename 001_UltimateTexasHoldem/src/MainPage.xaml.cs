@@ -7,10 +7,109 @@ using Plugin.InAppBilling;
 using Plugin.SimpleAudioPlayer;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using static UltimateTexasHoldem.DeckHelper;
+using static UltimateTexasHoldem.Theme;
 namespace UltimateTexasHoldem
 {
     public partial class MainPage : ContentPage
     {
+        private const float startingBalance = 1000;
+
+        internal Deck Game = new Deck { Outcome = "" };
+        internal Bank Bank = new Bank();
+        private ISimpleAudioPlayer splayer = CrossSimpleAudioPlayer.Current;
+
+        private bool NoAds;
+        private bool IsMute;
+        public bool IsSfxMute;
+        private readonly bool isDebug = false;
+        private readonly bool devMode = false;
+        private readonly bool debugHands = false;
+        private readonly bool TestResetPurchase = false;
+        private bool videoAdRewarded;
+        private bool videoAdIsLoaded;
+        private bool _shouldSetAdEvents = true;
+        private bool isFirstTimeBonus = true;
+        private int gameCount;
+        private int bonusGameCount;
+        private int starsEarned;
+        private readonly int earnBonusEveryNumberOfHands = 5;
+        private int clearCount;
+        private int prizeIndex = -1;
+        private int selectedPayout = 1;
+        private string selectedTableColor = layoutgreen;
+        private string selectedCardBack = blueback;
+
+        public MainPage()
+        {
+            InitializeComponent();
+
+            var properties = Application.Current.Properties;
+            Bank.Balance = properties.ContainsKey("bankBalance") ? Convert.ToSingle(properties["bankBalance"]) : startingBalance;
+            if (properties.ContainsKey("previousBet"))
+                Bank.PreviousBet = Convert.ToSingle(properties["previousBet"]);
+            if (properties.ContainsKey("previousTrips"))
+                Bank.PreviousTrips = Convert.ToSingle(properties["previousTrips"]);
+            if (properties.ContainsKey("firstTimeBonus"))
+                isFirstTimeBonus = Convert.ToBoolean(properties["firstTimeBonus"]);
+
+            ConfigThemeInit();
+            NoAdsPurchaseInit();
+
+            UpdateBetLables();
+            ToggleDealButtons(true);
+        }
+
+        private float GetBankTotal()
+        {
+            return Bank.Ante + Bank.Blind + Bank.Play + Bank.Trips;
+        }
+
+        private void DealButton_Clicked(object sender, EventArgs e)
+        {
+            if (Bank.Ante > 0)
+            {
+                // a fresh round: no hand, outcome or pay of the previous round carries over
+                Game.playersHand.Clear();
+                Game.dealerHand.Clear();
+                Game.communityHand.Clear();
+                Game.Outcome = "";
+                Bank.Play = 0;
+                Bank.BlindPay = 0;
+                Bank.TripsPay = 0;
+
+                ClearCards();
+                TurnOffHighlights();
+                winhandx.IsVisible = false;
+                pwx.IsVisible = false;
+                dwx.Opacity = 0;
+                p1tx.IsVisible = true;
+                d1tx.IsVisible = true;
+                pResults.Text = "";
+                dResults.Text = "";
+
+                Game.Shuffle();
+                LoadSound(drawSound);
+                PlaySound(splayer, 2);
+
+                Game.Deal(2);
+
+                p1x.Source = ImageSource.FromResource(imageLoc + Game.playersHand[0].Text + ".png");
+                p2x.Source = ImageSource.FromResource(imageLoc + Game.playersHand[1].Text + ".png");
+                d1x.Source = ImageSource.FromResource(imageLoc + selectedCardBack);
+                d2x.Source = ImageSource.FromResource(imageLoc + selectedCardBack);
+
+                ToggleDealButtons(false);
+                Bet4xButton.IsVisible = true;
+                Bet3xButton.IsVisible = true;
+                CheckButton.IsVisible = true;
+            }
+            else
+            {
+                DisplayAlert("Ante", "An ante (bet) amount is needed before dealing.", "OK");
+            }
+        }
+
         #region WaitOnDealerReveal
 
         private void ClearCards()

@@ -7,7 +7,7 @@ using Xamarin.Forms.Xaml;
 using System.Globalization;
 using System.IO;
 using System.Threading.Tasks;
-using DeckHelper;
+using static UltimateTexasHoldem.DeckHelper;
 
 namespace UltimateTexasHoldem
 {

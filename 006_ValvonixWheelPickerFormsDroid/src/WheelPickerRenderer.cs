@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using Android.Content;
-using Java.Lang.Reflect;
 using Valvonix.WheelPickerCore;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
