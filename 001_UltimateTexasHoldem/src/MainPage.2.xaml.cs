@@ -192,10 +192,6 @@ namespace UltimateTexasHoldem
                         {
                             Bank.WinAmount += Bank.Ante;
                         }
-                        else
-                        {
-                            Bank.Balance += Bank.Ante;
-                        }
 
                         break;
                     }
@@ -675,12 +671,28 @@ namespace UltimateTexasHoldem
                         {
                             selectedCardBack = blueback;
                             LblCardBack.StyleId = "blue";
+                            LblCardBack.Text = "Current Back: Blue";
                             break;
                         }
                     case "bg":
                         {
                             selectedCardBack = bgback;
                             LblCardBack.StyleId = "bg";
+                            LblCardBack.Text = "Current Back: Black and Gold";
+                            break;
+                        }
+                    case "red":
+                        {
+                            selectedCardBack = redback;
+                            LblCardBack.StyleId = "red";
+                            LblCardBack.Text = "Current Back: Red";
+                            break;
+                        }
+                    case "rb":
+                        {
+                            selectedCardBack = rbgback;
+                            LblCardBack.StyleId = "rb";
+                            LblCardBack.Text = "Current Back: Red and Black";
                             break;
                         }
                 }

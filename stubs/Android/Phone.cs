@@ -425,7 +425,7 @@ namespace Xamarin.Forms.Platform.Android
 
 			public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
 
-			public void OpenUriAction(Uri uri) => phone.Write("open " + uri);
+			public void OpenUriAction(Uri uri) => phone.Write("open " + uri.OriginalString);
 
 			public void StartTimer(TimeSpan interval, Func<bool> callback)
 			{
