@@ -491,7 +491,7 @@ namespace UltimateTexasHoldem
 				if (straights.Count == 4)
 				{
 					//widow. grab winning unused card
-					kickersList = combinedHand.OrderByDescending(i => i.Rank).ToList();
+					kickersList = combinedHand.Where(i => !straights.Contains(i)).OrderByDescending(i => i.Rank).ToList();
 					straights.Add(kickersList[0]);
 				}
 

@@ -31,8 +31,8 @@ namespace UltimateTexasHoldem
         private bool _shouldSetAdEvents = true;
         private bool isFirstTimeBonus = true;
         private int gameCount;
-        private int bonusGameCount;
-        private int starsEarned;
+        internal int bonusGameCount;
+        internal int starsEarned;
         private readonly int earnBonusEveryNumberOfHands = 5;
         private int clearCount;
         private int prizeIndex = -1;
