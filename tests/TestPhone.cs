@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UltimateTexasHoldem;
 using UltimateTexasHoldem.Droid;
+using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
 
@@ -15,13 +17,19 @@ namespace UltimateTexasHoldem.Tests
         public readonly StringWriter Output = new StringWriter();
         public readonly string DataDirectory;
         public readonly Phone Phone;
+        private readonly bool ownsDirectory;
 
         public TestPhone(string dataDirectory = null)
         {
-            DataDirectory = dataDirectory ?? Path.Combine(Path.GetTempPath(), "uth-tests", Guid.NewGuid().ToString("N"));
+            ownsDirectory = dataDirectory == null;
+            DataDirectory = dataDirectory ?? NewDataDirectory();
+            // Each start is a fresh process on a phone: a rewarded video that an earlier test's app loaded is used up.
+            MarcTron.Plugin.CrossMTAdmob.Current.ShowRewardedVideo();
             Phone = new Phone(Output, DataDirectory);
             Phone.Launch(typeof(MainActivity).Assembly);
         }
+
+        public static string NewDataDirectory() => Path.Combine(Path.GetTempPath(), "uth-tests", Guid.NewGuid().ToString("N"));
 
         public MainPage Main => (MainPage)Phone.Application.MainPage;
 
@@ -33,6 +41,21 @@ namespace UltimateTexasHoldem.Tests
 
         public T Get<T>(Func<MainPage, T> read) => Phone.Invoke(() => read(Main));
 
-        public void Dispose() => Phone.Quit();
+        public Page Top => Phone.Invoke(() => Phone.Top);
+
+        // Deals the next round's cards: the player's, the dealer's and the five community cards in turn.
+        public void Rig(string player, string dealer, string community) => Phone.Invoke(() =>
+        {
+            Main.Game.playersHand = DeckHelperTests.Cards("P", player);
+            Main.Game.dealerHand = DeckHelperTests.Cards("D", dealer);
+            Main.Game.cardQue = new Queue<DeckHelper.Card>(DeckHelperTests.Cards("C", community));
+        });
+
+        public void Dispose()
+        {
+            Phone.Quit();
+            if (ownsDirectory && Directory.Exists(DataDirectory))
+                Directory.Delete(DataDirectory, true);
+        }
     }
 }

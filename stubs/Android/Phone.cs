@@ -102,6 +102,7 @@ namespace Xamarin.Forms.Platform.Android
 			context = activity;
 			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = new CultureInfo("en-US");
 			Device.PlatformServices = new PlatformServices(this, loop);
+			Ticker.SetDefault(new PhoneTicker(loop));
 			Device.Info = new PhoneInfo();
 			Device.SetIdiom(TargetIdiom.Phone);
 			DependencyService.RegisterSingleton<IDeserializer>(new PropertiesStore(DataDirectory));
