@@ -14,13 +14,18 @@ namespace UltimateTexasHoldem.Tests
     // The Forms WheelPicker on the native wheel, joined by WheelPickerRenderer as the phone joins them.
     public class WheelRendererTests
     {
+        private static (BonusPage, WheelPicker) OpenBonusPage(TestPhone phone)
+        {
+            var page = phone.Phone.Invoke(() => new BonusPage(phone.Main));
+            phone.Phone.Invoke(() => phone.Main.Navigation.PushModalAsync(page));
+            return (page, page.FindByName<WheelPicker>("SlotPicker"));
+        }
+
         [Fact]
         public void Spin_LandsOnTheWrappedRow_AndReportsItToTheElementAndItsCommand()
         {
             using var phone = new TestPhone();
-            var page = phone.Phone.Invoke(() => new BonusPage(phone.Main));
-            phone.Phone.Invoke(() => phone.Main.Navigation.PushModalAsync(page));
-            var picker = page.FindByName<WheelPicker>("SlotPicker");
+            var (page, picker) = OpenBonusPage(phone);
             var native = phone.Phone.Invoke(() => (WheelPickerRenderer)AndroidPlatform.GetRenderer(picker));
             var reported = new List<WheelChangedEventArgs>();
             picker.SelectedItemIndexChanged += (sender, e) => reported.Add(e);
@@ -39,9 +44,7 @@ namespace UltimateTexasHoldem.Tests
         public void TemplatedRow_IsBuiltThroughTheRenderer_WithItsRowsDataAsBindingContext()
         {
             using var phone = new TestPhone();
-            var page = phone.Phone.Invoke(() => new BonusPage(phone.Main));
-            phone.Phone.Invoke(() => phone.Main.Navigation.PushModalAsync(page));
-            var picker = page.FindByName<WheelPicker>("SlotPicker");
+            var (page, picker) = OpenBonusPage(phone);
 
             var row = phone.Phone.Invoke(() =>
             {

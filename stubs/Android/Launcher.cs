@@ -10,7 +10,7 @@ namespace Xamarin.Forms.Platform.Android
 		private static void Main()
 		{
 			var app = typeof(Launcher).Assembly;
-			var phone = new Phone(Console.Out, Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), app.GetName().Name));
+			var phone = new Phone(Console.Out, Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), app.GetName().Name));
 			phone.Launch(app);
 			string line;
 			while ((line = Console.ReadLine()) != null && phone.Run(line))
