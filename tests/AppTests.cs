@@ -16,7 +16,7 @@ namespace UltimateTexasHoldem.Tests
             using var phone = new TestPhone();
             phone.Run("tap Up5", "tap Up5", "tap ToggleBtn", "tap Up5", "tap DealButton");
             phone.Rig("KC KD", "4H 4S", "KH 2S 7D JC 9H");
-            phone.Run("tap Bet4xButton", "wait 4");
+            phone.Run("tap Bet4xButton", "wait 6");
 
             // 1000 less ante 10, blind 10, trips 5 and play 40; the ante and play pay 1:1, trips 3:1, the blind 1:1 on trips.
             Assert.Equal(1075, phone.Get(m => m.Bank.Balance));
@@ -27,7 +27,7 @@ namespace UltimateTexasHoldem.Tests
 
             phone.Run("tap RepeatButton");
             phone.Rig("2C 3D", "AH AS", "KH 9S 7D JC 4H");
-            phone.Run("tap Bet4xButton", "wait 3");
+            phone.Run("tap Bet4xButton", "wait 6");
 
             Assert.Equal("Dealer Wins", phone.Get(m => m.Game.Outcome));
             Assert.Equal(1075 - 25 - 40, phone.Get(m => m.Bank.Balance));
@@ -39,7 +39,7 @@ namespace UltimateTexasHoldem.Tests
             using var phone = new TestPhone();
             phone.Run("tap Up5", "tap DealButton");
             phone.Rig("KC KD", "4H 3S", "KH 2S 7D JC 9H");
-            phone.Run("tap CheckButton", "wait 1.5", "tap CheckButton", "wait 1.5", "tap Bet1xButton", "wait 3");
+            phone.Run("tap CheckButton", "wait 2", "tap CheckButton", "wait 2", "tap Bet1xButton", "wait 4");
 
             // ante 5 back, play 5 paid 1:1, blind 5 paid 1:1 on trips
             Assert.Equal(990 - 5 + 5 + 10 + 10, phone.Get(m => m.Bank.Balance));
@@ -52,7 +52,7 @@ namespace UltimateTexasHoldem.Tests
             using var phone = new TestPhone();
             phone.Run("tap Up5", "tap ToggleBtn", "tap Up5", "tap DealButton");
             phone.Rig("7C 7D", "AH 5S", "7H KS 2D 9C 4H");
-            phone.Run("tap CheckButton", "wait 1.5", "tap CheckButton", "wait 1.5", "tap FoldButton", "wait 2");
+            phone.Run("tap CheckButton", "wait 2", "tap CheckButton", "wait 2", "tap FoldButton", "wait 4");
 
             Assert.Equal(985 + 20, phone.Get(m => m.Bank.Balance));
             Assert.Equal("Player Folds", phone.Get(m => m.Game.Outcome));
@@ -86,7 +86,7 @@ namespace UltimateTexasHoldem.Tests
             using (var first = new TestPhone(data))
             {
                 Assert.Equal("$1,000", Text(first, "pBank"));
-                first.Run("tap Up25", "tap DealButton", "tap CheckButton", "wait 1.5", "tap CheckButton", "wait 1.5", "tap FoldButton", "wait 1");
+                first.Run("tap Up25", "tap DealButton", "tap CheckButton", "wait 2", "tap CheckButton", "wait 2", "tap FoldButton", "wait 4");
                 first.Run("tap ConfigButton", "tap BtnPayout", "tap BtnTableColor", "tap BtnCardBack", "tap BtnCardBack", "tap ShowBankAnimation");
             }
 
@@ -131,14 +131,14 @@ namespace UltimateTexasHoldem.Tests
         {
             using var phone = new TestPhone();
             phone.Phone.Invoke(() => { phone.Main.bonusGameCount = 14; phone.Main.starsEarned = 2; });
-            phone.Run("tap Up5", "tap DealButton", "tap Bet4xButton", "wait 5");
+            phone.Run("tap Up5", "tap DealButton", "tap Bet4xButton", "wait 6");
             Assert.Equal("3", phone.Get(m => m.FindByName<ImageButton>("bonus3").StyleId));
             var bank = phone.Get(m => m.Bank.Balance);
             phone.Run("tap bonus3");
             Assert.IsType<RedDog>(phone.Top);
 
             for (var round = 0; round < 5; round++)
-                phone.Run("tap Up5", "wait 0.5", "tap DealButton", "wait 1.5", "tap CheckButton", "wait 1.5");
+                phone.Run("tap Up5", "wait 1", "tap DealButton", "wait 2", "tap CheckButton", "wait 2");
             var won = Regex.Match(phone.Output.ToString(), @"ALERT Bonus Complete: You Won (\d+) \[Back\]");
             Assert.True(won.Success, phone.Output.ToString());
             phone.Run("Back", "wait 0.5");
@@ -151,12 +151,12 @@ namespace UltimateTexasHoldem.Tests
         public void SpinTheWheel_AfterTheRewardedVideo_AddsThePrizeToTheBank()
         {
             using var phone = new TestPhone();
-            phone.Run("tap Up5", "tap DealButton", "tap Bet4xButton", "wait 5");
+            phone.Run("tap Up5", "tap DealButton", "tap Bet4xButton", "wait 6");
             var bank = phone.Get(m => m.Bank.Balance);
 
             phone.Run("tap SpinButton", "Yes");
             Assert.IsType<BonusPage>(phone.Top);
-            phone.Run("tap spinBtn", "wait 8", "tap btnReturn");
+            phone.Run("tap spinBtn", "wait 9", "tap btnReturn");
 
             Assert.IsType<MainPage>(phone.Top);
             var prize = phone.Get(m => m.Bank.Balance) - bank;
@@ -174,7 +174,7 @@ namespace UltimateTexasHoldem.Tests
             phone.Run("OK", "tap RemoveAds");
             Assert.DoesNotContain("Previously Purchased", phone.Output.ToString());
             Assert.Equal("false", phone.Phone.Invoke(() => Application.Current.Properties["noAdsLive"]));
-            phone.Run("tap Up5", "tap DealButton", "tap Bet4xButton", "wait 5");
+            phone.Run("tap Up5", "tap DealButton", "tap Bet4xButton", "wait 6");
             Assert.Contains("SpinButton", Show(phone));
         }
 

@@ -51,8 +51,6 @@ namespace Android.Util
 	public class DisplayMetrics
 	{
 		public float Density { get; set; } = 2f;
-		public int WidthPixels { get; set; } = 1080;
-		public int HeightPixels { get; set; } = 1920;
 	}
 }
 
@@ -131,16 +129,10 @@ namespace Android.Graphics
 
 	public class Typeface : Java.Lang.Object
 	{
-		private Typeface(TypefaceStyle style)
-		{
-			Style = style;
-		}
+		public static Typeface Default { get; } = new Typeface();
 
-		public TypefaceStyle Style { get; }
-
-		public static Typeface Default { get; } = new Typeface(TypefaceStyle.Normal);
-
-		public static Typeface Create(Typeface family, TypefaceStyle style) => new Typeface(style);
+		// Without a font engine, every family and style draws alike.
+		public static Typeface Create(Typeface family, TypefaceStyle style) => new Typeface();
 	}
 
 	public class Rect : Java.Lang.Object
@@ -166,7 +158,6 @@ namespace Android.Graphics
 	{
 		public Color Color { get; set; } = Color.Black;
 		public float TextSize { get; set; } = 12;
-		public float StrokeWidth { get; set; } = 1;
 		public Typeface Typeface { get; private set; } = Typeface.Default;
 
 		public void SetTypeface(Typeface typeface) => Typeface = typeface ?? Typeface.Default;
@@ -175,20 +166,24 @@ namespace Android.Graphics
 		public float MeasureText(string text) => (text?.Length ?? 0) * TextSize / 2;
 	}
 
-	// Keeps no pixels: it counts what is drawn on it.
+	// Keeps no pixels: there is no screen.
 	public class Canvas : Java.Lang.Object
 	{
-		private int saveCount;
+		public void DrawText(string text, float x, float y, Paint paint)
+		{
+		}
 
-		public int DrawCount { get; private set; }
+		public void DrawLine(float startX, float startY, float stopX, float stopY, Paint paint)
+		{
+		}
 
-		public void DrawText(string text, float x, float y, Paint paint) => DrawCount++;
+		public void Save()
+		{
+		}
 
-		public void DrawLine(float startX, float startY, float stopX, float stopY, Paint paint) => DrawCount++;
-
-		public int Save() => ++saveCount;
-
-		public void Restore() => saveCount--;
+		public void Restore()
+		{
+		}
 
 		public void Translate(float dx, float dy)
 		{

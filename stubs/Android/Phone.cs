@@ -431,11 +431,16 @@ namespace Xamarin.Forms.Platform.Android
 			public void StartTimer(TimeSpan interval, Func<bool> callback)
 			{
 				Timer timer = null;
-				timer = new Timer(_ => loop.Post(__ =>
+				timer = new Timer(_ =>
 				{
-					if (!callback())
+					if (loop.Stopped)
 						timer.Dispose();
-				}, null), null, interval, interval);
+					loop.Post(__ =>
+					{
+						if (!callback())
+							timer.Dispose();
+					}, null);
+				}, null, interval, interval);
 			}
 
 			public void QuitApplication() => phone.Quit();
@@ -465,7 +470,13 @@ namespace Xamarin.Forms.Platform.Android
 				this.loop = loop;
 			}
 
-			protected override void EnableTimer() => timer = new Timer(_ => loop.Post(__ => SendSignals(), null), null, 16, 16);
+			// Ticks while the phone runs; a stopped phone's ticker stops too.
+			protected override void EnableTimer() => timer = new Timer(_ =>
+			{
+				if (loop.Stopped)
+					timer.Dispose();
+				loop.Post(__ => SendSignals(), null);
+			}, null, 16, 16);
 
 			protected override void DisableTimer() => timer?.Dispose();
 		}
