@@ -16,7 +16,10 @@ namespace UltimateTexasHoldem.Tests
             using var phone = new TestPhone();
             phone.Run("tap Up5", "tap Up5", "tap ToggleBtn", "tap Up5", "tap DealButton");
             phone.Rig("KC KD", "4H 4S", "KH 2S 7D JC 9H");
-            phone.Run("tap Bet4xButton", "wait 6");
+            phone.Run("tap Bet4xButton");
+            // no new round while this one's cards are still being turned over
+            Assert.DoesNotContain("DealButton", Show(phone));
+            phone.Run("wait 6");
 
             // 1000 less ante 10, blind 10, trips 5 and play 40; the ante and play pay 1:1, trips 3:1, the blind 1:1 on trips.
             Assert.Equal(1075, phone.Get(m => m.Bank.Balance));
@@ -25,7 +28,8 @@ namespace UltimateTexasHoldem.Tests
             Assert.Contains("Trips Pays: 15", Text(phone, "gResult"));
             Assert.Equal("cardHighlight.png", phone.Get(m => ((FileImageSource)m.FindByName<Image>("p1xh").Source).File));
 
-            phone.Run("tap RepeatButton");
+            // a chip placed before Repeat goes back to the bank
+            phone.Run("tap Up5", "tap RepeatButton");
             phone.Rig("2C 3D", "AH AS", "KH 9S 7D JC 4H");
             phone.Run("tap Bet4xButton", "wait 6");
 
@@ -39,7 +43,9 @@ namespace UltimateTexasHoldem.Tests
             using var phone = new TestPhone();
             phone.Run("tap Up5", "tap DealButton");
             phone.Rig("KC KD", "4H 3S", "KH 2S 7D JC 9H");
-            phone.Run("tap CheckButton", "wait 2", "tap CheckButton", "wait 2", "tap Bet1xButton", "wait 4");
+            phone.Run("tap CheckButton", "wait 2", "tap CheckButton", "wait 2", "tap Bet1xButton");
+            Assert.DoesNotContain("RepeatButton", Show(phone));
+            phone.Run("wait 4");
 
             // ante 5 back, play 5 paid 1:1, blind 5 paid 1:1 on trips
             Assert.Equal(990 - 5 + 5 + 10 + 10, phone.Get(m => m.Bank.Balance));
@@ -77,6 +83,17 @@ namespace UltimateTexasHoldem.Tests
             phone.Run("OK", "tap ClearBtn");
             Assert.Equal(1000, phone.Get(m => m.Bank.Balance));
             Assert.Equal("", Text(phone, "pTrips"));
+        }
+
+        [Fact]
+        public void Bets_OnAPhoneInBrazilianPortuguese_KeepTheBank()
+        {
+            using var phone = new TestPhone();
+            phone.Phone.Invoke(() => System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("pt-BR"));
+            phone.Run("tap Up5", "tap Up5");
+
+            Assert.Equal(980, phone.Get(m => m.Bank.Balance));
+            Assert.Equal("R$ 980", Text(phone, "pBank"));
         }
 
         [Fact]
@@ -138,7 +155,19 @@ namespace UltimateTexasHoldem.Tests
             Assert.IsType<RedDog>(phone.Top);
 
             for (var round = 0; round < 5; round++)
-                phone.Run("tap Up5", "wait 1", "tap DealButton", "wait 2", "tap CheckButton", "wait 2");
+            {
+                phone.Run("tap Up5", "wait 1");
+                if (round == 1)
+                {
+                    // Repeat puts the previous bet on the ante in place of the chip there, which goes back to the bank
+                    var onTable = RedDogBankAndAnte(phone);
+                    phone.Run("tap RepeatButton");
+                    Assert.Equal(onTable, RedDogBankAndAnte(phone));
+                }
+                else
+                    phone.Run("tap DealButton");
+                phone.Run("wait 2", "tap CheckButton", "wait 2");
+            }
             var won = Regex.Match(phone.Output.ToString(), @"ALERT Bonus Complete: You Won (\d+) \[Back\]");
             Assert.True(won.Success, phone.Output.ToString());
             phone.Run("Back", "wait 0.5");
@@ -154,7 +183,8 @@ namespace UltimateTexasHoldem.Tests
             phone.Run("tap Up5", "tap DealButton", "tap Bet4xButton", "wait 6");
             var bank = phone.Get(m => m.Bank.Balance);
 
-            phone.Run("tap SpinButton", "Yes");
+            phone.Run("tap SpinButton", "Yes", "back");
+            // no prize and no way back before the wheel has turned
             Assert.IsType<BonusPage>(phone.Top);
             phone.Run("tap spinBtn", "wait 9", "tap btnReturn");
 
@@ -162,6 +192,10 @@ namespace UltimateTexasHoldem.Tests
             var prize = phone.Get(m => m.Bank.Balance) - bank;
             Assert.Contains(prize, new float[] { 100, 200, 300, 400, 500 });
             Assert.Contains("gResult: Bonus Rewarded:" + prize, Show(phone));
+
+            // a Red Dog game that ends with 3 chips hands back 3, not a second wheel prize
+            phone.Phone.Invoke(() => phone.Main.PrizeIndex = 3);
+            Assert.True(phone.Get(m => m.Bank.Balance) - bank - prize < 100);
         }
 
         [Fact]
@@ -185,6 +219,13 @@ namespace UltimateTexasHoldem.Tests
             phone.Run("tap RateButton");
             Assert.Contains("open market://details?id=com.companyname.ultimatetexasholdem", phone.Output.ToString());
         }
+
+        private static float RedDogBankAndAnte(TestPhone phone) => phone.Phone.Invoke(() =>
+        {
+            var page = (Page)phone.Top;
+            var ante = page.FindByName<Label>("pBet").Text;
+            return float.Parse(page.FindByName<Label>("pRedDogBank").Text, System.Globalization.NumberStyles.Currency) + (ante == "" ? 0 : float.Parse(ante));
+        });
 
         private static string Show(TestPhone phone)
         {

@@ -26,6 +26,8 @@ namespace UltimateTexasHoldem.Tests
         [InlineData("9H 8H", "7H 6H 5H 2C KD", "Straight Flush", "9 High Straight Flush", "9H 8H 7H 6H 5H")]
         [InlineData("KC KD", "KH KS 3D 7C 2H", "Quads", "Four of a Kind", "KC KD KH KS 7C")]
         [InlineData("QC QD", "QH 5S 5D 9C 2H", "Full House", "Full House", "QC QD QH 5S 5D")]
+        [InlineData("5C 5D", "5H QS QD QC 2H", "Full House", "Full House", "QS QD QC 5C 5D")]
+        [InlineData("4C 4D", "KH KS KD 9C 9H", "Full House", "Full House", "KH KS KD 9C 9H")]
         [InlineData("AH 2H", "9H 6H 4H KC 3D", "Flush", "Flush", "AH 9H 6H 4H 2H")]
         [InlineData("9C 8D", "7H 6S 5D KC 2H", "Straight", "9 High Straight", "9C 8D 7H 6S 5D")]
         [InlineData("7C 7D", "7H KS 2D 9C 4H", "Trips", "Three of a Kind", "7C 7D 7H KS 9C")]
@@ -41,6 +43,20 @@ namespace UltimateTexasHoldem.Tests
             Assert.Equal(bestFive.Split(' ').OrderBy(c => c), results.BestHand.Select(c => (c.Rank == 14 ? "A" : c.Text.Substring(0, c.Text.Length - 1)) + c.Suit).OrderBy(c => c));
         }
 
+        [Fact]
+        public void Analyze_LeavesTheDealtHandAsItWas_SoASecondLookRanksItTheSame()
+        {
+            var deck = new Deck { communityHand = Cards("C", "AD 9H 4S 7C 2D") };
+            var hand = Cards("P", "AS 9D");
+
+            var first = deck.Analyze(hand, false);
+            var second = deck.Analyze(hand, false);
+
+            Assert.Equal(new[] { "AS", "9D" }, hand.Select(c => c.Text));
+            Assert.Equal("Two Pair", first.Rank.Text);
+            Assert.Equal(first.Rank.Score, second.Rank.Score);
+        }
+
         [Theory]
         [InlineData("KC KD", "4H 4S", "Player Wins")]
         [InlineData("4H 4S", "KC KD", "Dealer Wins")]
@@ -53,6 +69,16 @@ namespace UltimateTexasHoldem.Tests
             deck.dealerResults = Analyze(deck, dealer, community);
 
             Assert.Equal(outcome, deck.DetermineOutcome());
+        }
+
+        [Fact]
+        public void LoadPayout_TakesTheTripsPaysFromTheChosenTable()
+        {
+            var deck = new Deck();
+            deck.LoadPayout(4);
+
+            var table4 = deck.ReturnPayout(4);
+            Assert.Equal((table4.Quads, table4.FullHouse, table4.Flush, table4.Straight), (deck.Trips.Quads, deck.Trips.FullHouse, deck.Trips.Flush, deck.Trips.Straight));
         }
 
         [Theory]

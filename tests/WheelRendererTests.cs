@@ -67,9 +67,16 @@ namespace UltimateTexasHoldem.Tests
                 var picker = new WheelPicker
                 {
                     ItemsSourceSimple = new List<object> { "a", "b", "c" },
-                    WheelDefinitions = new List<WheelDefinition> { new WheelDefinition() },
+                    WheelDefinitions = new List<WheelDefinition> { new WheelDefinition { ItemTemplate = new DataTemplate(typeof(Label)) } },
+                    ItemTextFont = Font.SystemFontOfSize(20),
                 };
                 var native = (WheelPickerRenderer)AndroidPlatform.CreateRendererWithContext(picker, new Android.Content.Context());
+                // 20 scaled points at the phone's density of 2, as when the font changes later
+                Assert.Equal(40, native.ItemTextSize);
+
+                // rows of definitions without a template are drawn as text again
+                picker.WheelDefinitions = new List<WheelDefinition> { new WheelDefinition() };
+                native.Draw(new Android.Graphics.Canvas());
 
                 picker.SelectedItemsIndex = new IntegerList { 2 };
                 Assert.Equal(new[] { 2 }, native.SelectedItemsIndex);

@@ -41,7 +41,7 @@ namespace UltimateTexasHoldem
             bsplayer.Play();
             spinBtn.IsEnabled = false;
             SlotPicker.IsEnabled = false;
-            var randomIndex = new Random().Next(0, SlotPicker.ItemsSourceMulti[0].Count() - 1);
+            var randomIndex = new Random().Next(0, SlotPicker.ItemsSourceMulti[0].Count());
             var randomWheelRotation = 100 + randomIndex;
             SlotPicker.Spin(-randomWheelRotation, 0);
             await Task.Delay(4500);
@@ -82,6 +82,10 @@ namespace UltimateTexasHoldem
 
         void GoBackToGame()
         {
+            //the prize is the wheel's only once it has been spun and has stopped
+            if (btnReturn.Opacity < 1)
+                return;
+            bsplayer.Dispose();
             mp.PrizeIndex = ((List<int>)SlotPicker.SelectedItemsIndex)[0];
             Navigation.PopModalAsync();
         }

@@ -66,7 +66,7 @@ namespace UltimateTexasHoldem
 				Blind.StraightFlush = 50f;
 				Blind.RoyalFlush = 500f;
 
-				switch (table) { case 1: break; case 2: break; case 3: break; case 4: break; }
+				switch (table) { case 1: break; case 2: table1 = table2; break; case 3: table1 = table3; break; case 4: table1 = table4; break; }
 
 				Trips.ThreeofK = table1[6];
 				Trips.Straight = table1[5];
@@ -281,7 +281,7 @@ namespace UltimateTexasHoldem
 				kickersList.Clear();
 
 				//Combine Hands into one List + Convert Ace
-				combinedHand = hand;
+				combinedHand = new List<Card>(hand);
 				combinedHand.AddRange(communityHand);
 				convertedAceHand = combinedHand;
 				convertedAceHandStraight = combinedHand;
@@ -432,7 +432,7 @@ namespace UltimateTexasHoldem
 
 				//Check other hands
 				var query = convertedAceHand.ToList().GroupBy(i => i.Rank);
-				query.OrderByDescending(i => i.Key);
+				query = query.OrderByDescending(i => i.Key);
 
 				foreach (var pairGroup in query)
 				{

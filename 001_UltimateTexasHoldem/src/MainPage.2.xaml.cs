@@ -546,6 +546,8 @@ namespace UltimateTexasHoldem
                     Bank.Balance += val;
                     gResult.Text = "Bonus Rewarded:" + val.ToString();
                     UpdateBankBalance();
+                    //one video, one wheel prize
+                    videoAdRewarded = false;
                    
                     MessagingCenter.Send(this, "Rewarded");
                 }
@@ -803,8 +805,8 @@ namespace UltimateTexasHoldem
             }
             catch (Exception)
             {
-                currentBankText = Single.Parse("0", System.Globalization.NumberStyles.Currency);
-                Bank.Balance = 0;
+                //the label can't be read back in every phone language: count from the balance, which stays as it is
+                currentBankText = Bank.Balance;
                 if (!NoAds)
                 {
                     SpinButton.IsVisible = true;
@@ -819,7 +821,7 @@ namespace UltimateTexasHoldem
             }
 
             Random bonusR = new Random();
-            int bonusRNum = bonusR.Next(1, 4);
+            int bonusRNum = bonusR.Next(1, 5);
             decimal amt = Convert.ToDecimal(winAmt);
             if (Game.Outcome != "") { gResult.Text += "\nWin: " + Convert.ToString(amt.ToString("C0")); }
 

@@ -34,6 +34,7 @@ namespace UltimateTexasHoldem
                     return;
                 }
                 pBank.FontSize = Device.GetNamedSize(NamedSize.Subtitle, (typeof(Label)));
+                pBank.Scale = 1;
                 return;
             }
         }

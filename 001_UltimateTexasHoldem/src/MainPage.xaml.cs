@@ -175,6 +175,8 @@ namespace UltimateTexasHoldem
             await Task.Delay(delay);
             d2x.Source = ImageSource.FromResource(imageLoc + Game.dealerHand[1].Text + ".png");
             BetControlsEnabled(true);
+            //every card is shown: the next round can be dealt once this one settles
+            ToggleDealButtons(true);
 
             await FinalizeGame();
         }
@@ -313,7 +315,6 @@ namespace UltimateTexasHoldem
                 Bet1xButton.IsVisible = false;
 
                 RevealDealer();
-                ToggleDealButtons(true);
             }
 
             if (howMany == 99)
@@ -340,7 +341,6 @@ namespace UltimateTexasHoldem
             {
                 Bet2xButton.IsVisible = false;
                 CheckButton.IsVisible = false;
-                ToggleDealButtons(true);
 
                 Game.DealCommunity(2);
                 TurnReveal();
@@ -363,7 +363,6 @@ namespace UltimateTexasHoldem
 
                 Game.DealCommunity(howMany);
                 FlopTurn();
-                ToggleDealButtons(true);
             }
         }
 
@@ -703,6 +702,8 @@ namespace UltimateTexasHoldem
                 }
                 else
                 {
+                    //chips already placed go back to the bank before the previous bet replaces them
+                    Bank.Balance += Bank.Ante + Bank.Blind + Bank.Trips;
                     Bank.Ante = Bank.PreviousBet;
                     Bank.Blind = Bank.PreviousBet;
                     Bank.Trips = Bank.PreviousTrips;

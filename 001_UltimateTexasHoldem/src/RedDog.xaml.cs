@@ -243,6 +243,9 @@ namespace UltimateTexasHoldem
         private async void Reveal()
         {
             int delay = 400;
+            //one reveal a hand, however often check or raise is tapped
+            CheckButton.IsEnabled = false;
+            Bet1xButton.IsEnabled = false;
 
             if (spread != 12)
             {
@@ -378,6 +381,8 @@ namespace UltimateTexasHoldem
                     DisplayAlert("Bonus Bank", "No previous bet to repeat.", "OK");
                     return;
                 }
+                //chips already on the ante go back to the bank before the previous bet replaces them
+                rdBank.Balance += rdBank.Ante;
                 rdBank.Ante = rdBank.PreviousBet;
                
                 rdBank.Balance -= rdBank.Ante;
@@ -459,9 +464,8 @@ namespace UltimateTexasHoldem
             }
             catch (Exception)
             {
-                currentBankText = float.Parse("0", NumberStyles.Currency);
-
-                rdBank.Balance = 0;
+                //the label can't be read back in every phone language: count from the balance, which stays as it is
+                currentBankText = rdBank.Balance;
             }
 
             float winAmt = 0;
@@ -473,11 +477,11 @@ namespace UltimateTexasHoldem
 
                 Random winsoundgenerator = new Random();
 
-            int winmoney = winsoundgenerator.Next(1, 4);
+            int winmoney = winsoundgenerator.Next(1, 5);
 
             decimal win = Convert.ToDecimal(winAmt);
             
-            if (Game.Outcome != "")
+            if (!string.IsNullOrEmpty(Game.Outcome))
             {
                 gResult.Text += "\nWin: " + Convert.ToString(win.ToString("C0"));
             }

@@ -183,7 +183,7 @@ namespace Valvonix.WheelPickerForms.Droid
 			if (element.ItemTextSelectedColor != Xamarin.Forms.Color.Default)
 				ItemTextSelectedColor = element.ItemTextSelectedColor.ToAndroid();
 
-			ItemTextSize = element.ItemTextFont.ToScaledPixel();
+			ItemTextSize = DpToPx(element.ItemTextFont.ToScaledPixel());
 			ItemTextTypeface = element.ItemTextFont.ToTypeface();
 		}
 
@@ -199,6 +199,9 @@ namespace Valvonix.WheelPickerForms.Droid
 					element.PropertyChanged -= OnElementPropertyChanged;
 					element.TriggerSpinWheel -= OnTriggerSpinWheel;
 				}
+				foreach (var v in cache)
+					v.Value.Dispose();
+				cache.Clear();
 				visualElementTracker?.Dispose();
 			}
 
@@ -314,6 +317,8 @@ namespace Valvonix.WheelPickerForms.Droid
 			{
 				if(itemTemplates.Any(t => t != null))
 					ItemsSimpleTemplates = element.WheelDefinitions.Select(wheelDefinition => wheelDefinition.ItemTemplate != null ? (ItemFactoryDelegate) GetView : null).ToList();
+				else
+					ItemsSimpleTemplates = null;
 			}
 		}
 
