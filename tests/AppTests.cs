@@ -159,7 +159,9 @@ namespace UltimateTexasHoldem.Tests
                 phone.Run("tap Up5", "wait 1");
                 if (round == 1)
                 {
-                    // Repeat puts the previous bet on the ante in place of the chip there, which goes back to the bank
+                    // Repeat puts the previous bet on the ante in place of the chip there, which goes back to the bank;
+                    // the wait lets a win's count-up on the bank label finish first
+                    phone.Run("wait 2");
                     var onTable = RedDogBankAndAnte(phone);
                     phone.Run("tap RepeatButton");
                     Assert.Equal(onTable, RedDogBankAndAnte(phone));
@@ -193,7 +195,7 @@ namespace UltimateTexasHoldem.Tests
             Assert.Contains(prize, new float[] { 100, 200, 300, 400, 500 });
             Assert.Contains("gResult: Bonus Rewarded:" + prize, Show(phone));
 
-            // a Red Dog game that ends with 3 chips hands back 3, not a second wheel prize
+            // a Red Dog game that ends with 3 chips is not paid as a second wheel prize
             phone.Phone.Invoke(() => phone.Main.PrizeIndex = 3);
             Assert.True(phone.Get(m => m.Bank.Balance) - bank - prize < 100);
         }
@@ -222,7 +224,7 @@ namespace UltimateTexasHoldem.Tests
 
         private static float RedDogBankAndAnte(TestPhone phone) => phone.Phone.Invoke(() =>
         {
-            var page = (Page)phone.Top;
+            var page = phone.Phone.Top;
             var ante = page.FindByName<Label>("pBet").Text;
             return float.Parse(page.FindByName<Label>("pRedDogBank").Text, System.Globalization.NumberStyles.Currency) + (ante == "" ? 0 : float.Parse(ante));
         });
