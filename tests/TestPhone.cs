@@ -48,7 +48,7 @@ namespace UltimateTexasHoldem.Tests
         {
             Main.Game.playersHand = DeckHelperTests.Cards("P", player);
             Main.Game.dealerHand = DeckHelperTests.Cards("D", dealer);
-            Main.Game.cardQue = new Queue<DeckHelper.Card>(DeckHelperTests.Cards("C", community));
+            Main.Game.cardQueue = new Queue<DeckHelper.Card>(DeckHelperTests.Cards("C", community));
         });
 
         public void Dispose()

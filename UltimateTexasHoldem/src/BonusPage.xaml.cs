@@ -16,7 +16,7 @@ namespace UltimateTexasHoldem
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class BonusPage : ContentPage
     {
-        MainPage mp;
+        MainPage mainPage;
 
         public IntegerList integerList = new IntegerList();
 
@@ -25,7 +25,7 @@ namespace UltimateTexasHoldem
 
         public BonusPage(MainPage m)
         {
-            mp = m;
+            mainPage = m;
             InitializeComponent();
 
             bsplayer.Stop();
@@ -68,10 +68,10 @@ namespace UltimateTexasHoldem
             return true;
         }
 
-        private Stream GetStreamFromFile(string v)
+        private Stream GetStreamFromFile(string fileName)
         {
             Assembly assembly = typeof(App).GetTypeInfo().Assembly;
-            Stream ManifestResourceStream = assembly.GetManifestResourceStream("UltimateTexasHoldem." + v);
+            Stream ManifestResourceStream = assembly.GetManifestResourceStream("UltimateTexasHoldem." + fileName);
             return ManifestResourceStream;
         }
 
@@ -86,7 +86,7 @@ namespace UltimateTexasHoldem
             if (btnReturn.Opacity < 1)
                 return;
             bsplayer.Dispose();
-            mp.PrizeIndex = ((List<int>)SlotPicker.SelectedItemsIndex)[0];
+            mainPage.PrizeIndex = ((List<int>)SlotPicker.SelectedItemsIndex)[0];
             Navigation.PopModalAsync();
         }
     }

@@ -18,7 +18,7 @@ namespace UltimateTexasHoldem
 		public class Deck
 		{
 			private Card[] cards;
-			public Queue<Card> cardQue = new Queue<Card>();
+			public Queue<Card> cardQueue = new Queue<Card>();
 			public List<Card> dealerHand = new List<Card>();
 			public List<Card> playersHand = new List<Card>();
 			public List<Card> communityHand = new List<Card>();
@@ -107,7 +107,7 @@ namespace UltimateTexasHoldem
 			{
 				var rand = new Random();
 				rand.Shuffle(cards);
-				cardQue = new Queue<Card>(cards);
+				cardQueue = new Queue<Card>(cards);
 				return this;
 			}
 
@@ -132,15 +132,15 @@ namespace UltimateTexasHoldem
 				for (int x = 0; x < qty; x++)
 				{
 					//deal Player
-					Card C = cardQue.Dequeue();
+					Card C = cardQueue.Dequeue();
 					C.Location = "P";
-					C.IndexPostion = x;
+					C.IndexPosition = x;
 					playersHand.Add(C);
 
 					//Deal dealer
-					C = cardQue.Dequeue();
+					C = cardQueue.Dequeue();
 					C.Location = "D";
-					C.IndexPostion = x;
+					C.IndexPosition = x;
 					dealerHand.Add(C);
 				}
 
@@ -164,9 +164,9 @@ namespace UltimateTexasHoldem
 				//Deal
 				for (int x = 0; x < qty; x++)
 				{
-					var C = cardQue.Dequeue();
+					var C = cardQueue.Dequeue();
 					C.Location = "C";
-					C.IndexPostion = communityHand.Count;
+					C.IndexPosition = communityHand.Count;
 					communityHand.Add(C);
 				}
 
@@ -274,7 +274,7 @@ namespace UltimateTexasHoldem
 			public Results Analyze(List<Card> hand, bool _debugHand)
 			{
 				if (_debugHand) { var debug = new DebugHelper(); communityHand.Clear(); communityHand = debug.CommunityHand(); }
-				var pair1 = 0; var pair2 = 0; var pair1B = 0; var trips = 0; var straight = 0; var flush = 0; var fullhouse = 0; var quads = 0; var str8flush = 0; var royal = 0; var pairs = new List<Card>(); var straights = new List<Card>(); var flushes = new List<Card>();
+				var pair1 = 0; var pair2 = 0; var pair1B = 0; var trips = 0; var straight = 0; var flush = 0; var fullhouse = 0; var quads = 0; var straightFlush = 0; var royal = 0; var pairs = new List<Card>(); var straights = new List<Card>(); var flushes = new List<Card>();
 
 				//Clear Kickers
 				pairs.Clear();
@@ -294,9 +294,9 @@ namespace UltimateTexasHoldem
 				{
 					if (C.Rank == 1)
 					{
-						convertedAceHandStraight.Add(new Card(14, C.Suit, "", C.Location, C.IndexPostion));
+						convertedAceHandStraight.Add(new Card(14, C.Suit, "", C.Location, C.IndexPosition));
 						convertedAceHandStraight.Remove(C);
-						kickersList.Add(new Card(14, C.Suit, "", C.Location, C.IndexPostion));
+						kickersList.Add(new Card(14, C.Suit, "", C.Location, C.IndexPosition));
 					}
 					else
 					{
@@ -337,8 +337,8 @@ namespace UltimateTexasHoldem
 							//Check for straight flush!
 							if (count == 5)      //Found straight flush
 							{
-								str8flush = suits.ElementAt(index - 4).Rank;
-								if (str8flush == 14) { royal = 1; }
+								straightFlush = suits.ElementAt(index - 4).Rank;
+								if (straightFlush == 14) { royal = 1; }
 								kickersList.Clear();
 								break;
 							}
@@ -347,7 +347,7 @@ namespace UltimateTexasHoldem
 								//check ace low, previous card needs to be a 5, and 0 needs to be Ace
 								if (suits.ElementAt(index - 3).Rank == 5 && suits.ElementAt(0).Rank == 14)
 								{
-									str8flush = 5;
+									straightFlush = 5;
 									straights.Add(suits.ElementAt(0));
 									kickersList.Clear();
 									break;
@@ -471,7 +471,7 @@ namespace UltimateTexasHoldem
 					{
 						quads = pairGroup.Key;
 						kickersList.RemoveAll(i => i.Rank == pairGroup.Key);
-						if (royal == 0 && str8flush == 0) { straights.Clear(); straights.AddRange(pairGroup); }
+						if (royal == 0 && straightFlush == 0) { straights.Clear(); straights.AddRange(pairGroup); }
 
 					}
 				}
@@ -514,7 +514,7 @@ namespace UltimateTexasHoldem
 
 				kickersList = kickersList.OrderByDescending(i => i.Rank).ToList();
 
-				if (royal == 0 && str8flush == 0 && quads == 0 && fullhouse == 0 && flush == 1) { straights = flushes; }
+				if (royal == 0 && straightFlush == 0 && quads == 0 && fullhouse == 0 && flush == 1) { straights = flushes; }
 
 				//construct best hand - Build from worse to better.
 				if (straights.Count + kickersList.Count >= 5)
@@ -565,7 +565,7 @@ namespace UltimateTexasHoldem
 				results.Flush = flush;
 				results.FullHouse = fullhouse;
 				results.Quads = quads;
-				results.StraightFlush = str8flush;
+				results.StraightFlush = straightFlush;
 				results.RoyalFlush = royal;
 				results.Kickers = kickersList;
 				results.BestHand = straights;
@@ -901,7 +901,7 @@ namespace UltimateTexasHoldem
 			public string Text { get; set; }
 			public int Rank { get; set; }
 			public string Location { get; set; }
-			public int IndexPostion { get; set; }
+			public int IndexPosition { get; set; }
 
 			public Card(int _rank, string _suit, string _text)
 			{
@@ -925,7 +925,7 @@ namespace UltimateTexasHoldem
 				this.Rank = _rank;
 				Suit = _suit;
 				Location = _location;
-				IndexPostion = _position;
+				IndexPosition = _position;
 
 				switch (_rank)
 				{

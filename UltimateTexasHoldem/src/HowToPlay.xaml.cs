@@ -7,10 +7,10 @@ namespace UltimateTexasHoldem
   [XamlCompilation(XamlCompilationOptions.Compile)]
   public partial class HowToPlay : ContentPage
 	{
-		MainPage mp;
+		MainPage mainPage;
 		public HowToPlay(MainPage m)
 		{
-			mp = m;
+			mainPage = m;
 			InitializeComponent();
 			BindingContext = new BonusPageModel();
 		}

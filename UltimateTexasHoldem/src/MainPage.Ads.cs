@@ -60,23 +60,23 @@ namespace UltimateTexasHoldem
         }
 
         //Enables or disables buttons while purchase is being determined
-        void BetControlsEnabled(bool v)
+        void BetControlsEnabled(bool enabled)
         {
-            ClearBtn.IsEnabled = v;
-            Up5.IsEnabled = v;
-            Up25.IsEnabled = v;
-            Up100.IsEnabled = v;
+            ClearBtn.IsEnabled = enabled;
+            Up5.IsEnabled = enabled;
+            Up25.IsEnabled = enabled;
+            Up100.IsEnabled = enabled;
 
-            RepeatButton.IsEnabled = v;
-            DealButton.IsEnabled = v;
-            SpinButton.IsEnabled = v;
-            CheckButton.IsEnabled = v;
-            Bet1xButton.IsEnabled = v;
-            Bet2xButton.IsEnabled = v;
-            Bet3xButton.IsEnabled = v;
-            Bet4xButton.IsEnabled = v;
+            RepeatButton.IsEnabled = enabled;
+            DealButton.IsEnabled = enabled;
+            SpinButton.IsEnabled = enabled;
+            CheckButton.IsEnabled = enabled;
+            Bet1xButton.IsEnabled = enabled;
+            Bet2xButton.IsEnabled = enabled;
+            Bet3xButton.IsEnabled = enabled;
+            Bet4xButton.IsEnabled = enabled;
 
-            FoldButton.IsEnabled = v;
+            FoldButton.IsEnabled = enabled;
         }
 
 

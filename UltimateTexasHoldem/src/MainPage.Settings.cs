@@ -49,7 +49,7 @@ namespace UltimateTexasHoldem
                 foreach (Card eachCard in _results.BestHand)
                 {
                     string cardLocation = eachCard.Location;
-                    int cardPosition = eachCard.IndexPostion;
+                    int cardPosition = eachCard.IndexPosition;
 
                     if (cardLocation == "D")
                     {
@@ -315,12 +315,12 @@ namespace UltimateTexasHoldem
             HideUI(false);
         }
 
-        private void HideUI(bool v)
+        private void HideUI(bool hide)
         {
-            hideUiButton.IsVisible = !v;
-            unhideUiButton.IsVisible = v;
-            gridConfigClosed.IsVisible = !v;
-            oddsImage.IsVisible = !v;
+            hideUiButton.IsVisible = !hide;
+            unhideUiButton.IsVisible = hide;
+            gridConfigClosed.IsVisible = !hide;
+            oddsImage.IsVisible = !hide;
 
             pResults.Text = "";
             pResultsAlt.Text = "";
@@ -329,14 +329,14 @@ namespace UltimateTexasHoldem
 
             if (DetailsButton.StyleId == "details")
             {
-                resultsx.IsVisible = !v;
-                gResult.IsVisible = !v;
-                dResults.IsVisible = !v;
-                pResults.IsVisible = !v;
-                resultsAltx.IsVisible = v;
-                gResultAlt.IsVisible = v;
-                dResultsAlt.IsVisible = v;
-                pResultsAlt.IsVisible = v;
+                resultsx.IsVisible = !hide;
+                gResult.IsVisible = !hide;
+                dResults.IsVisible = !hide;
+                pResults.IsVisible = !hide;
+                resultsAltx.IsVisible = hide;
+                gResultAlt.IsVisible = hide;
+                dResultsAlt.IsVisible = hide;
+                pResultsAlt.IsVisible = hide;
             }
             else
             {
@@ -795,12 +795,12 @@ namespace UltimateTexasHoldem
 
         private async void UpdateBankBalance()
         {
-            string bankImg = GetpBankTextVal();
+            string bankText = GetpBankTextVal();
 
             float currentBankText = 0;
             try
             {
-                currentBankText = Single.Parse(bankImg, System.Globalization.NumberStyles.Currency);
+                currentBankText = Single.Parse(bankText, System.Globalization.NumberStyles.Currency);
 
             }
             catch (Exception)
@@ -820,8 +820,8 @@ namespace UltimateTexasHoldem
                 winAmt = Bank.Balance - currentBankText;
             }
 
-            Random bonusR = new Random();
-            int bonusRNum = bonusR.Next(1, 5);
+            Random winSoundGenerator = new Random();
+            int winSound = winSoundGenerator.Next(1, 5);
             decimal amt = Convert.ToDecimal(winAmt);
             if (Game.Outcome != "") { gResult.Text += "\nWin: " + Convert.ToString(amt.ToString("C0")); }
 
@@ -834,7 +834,7 @@ namespace UltimateTexasHoldem
                     LoadSound(winMoney);
                 }
                 else{
-                    switch (bonusRNum)
+                    switch (winSound)
                     {
                         case 1: LoadSound("Audio.old-music-box-1.mp3"); break;
                         case 2: LoadSound(winMoney3); break;
@@ -888,17 +888,17 @@ namespace UltimateTexasHoldem
 
         private string GetpBankTextVal()
         {
-            string bankImg = pBank.Text;
-            if (bankImg == "")
+            string bankText = pBank.Text;
+            if (bankText == "")
             {
-                bankImg = "0";
+                bankText = "0";
             }
 
-            if (bankImg.Contains("$"))
+            if (bankText.Contains("$"))
             {
-                bankImg = bankImg.Remove(0, 1);
+                bankText = bankText.Remove(0, 1);
             }
-            return bankImg;
+            return bankText;
         }
     }
 }

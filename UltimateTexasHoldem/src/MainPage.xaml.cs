@@ -56,7 +56,7 @@ namespace UltimateTexasHoldem
             ConfigThemeInit();
             NoAdsPurchaseInit();
 
-            UpdateBetLables();
+            UpdateBetLabels();
             ToggleDealButtons(true);
         }
 
@@ -213,11 +213,11 @@ namespace UltimateTexasHoldem
             }
         }
 
-        private void PlaySound(ISimpleAudioPlayer _splayer, int v)
+        private void PlaySound(ISimpleAudioPlayer _splayer, int times)
         {
             //play sound a certain amout of times
             splayer.Play();
-            for (int i = 1; i < v; i++)
+            for (int i = 1; i < times; i++)
             {
                 while (splayer.IsPlaying)
                 {
@@ -227,11 +227,11 @@ namespace UltimateTexasHoldem
             }
         }
 
-        private System.IO.Stream GetStreamFromFile(string v)
+        private System.IO.Stream GetStreamFromFile(string fileName)
         {
             var assembly = typeof(App).GetTypeInfo().Assembly;
             var names = assembly.GetManifestResourceNames();
-            var stream = assembly.GetManifestResourceStream("UltimateTexasHoldem." + v);
+            var stream = assembly.GetManifestResourceStream("UltimateTexasHoldem." + fileName);
 
             return stream;
         }
@@ -259,15 +259,15 @@ namespace UltimateTexasHoldem
             DealCommunity(num);
         }
 
-        private void ToggleDealButtons(bool tf)
+        private void ToggleDealButtons(bool visible)
         {
-            DealButton.IsVisible = tf;
-            RepeatButton.IsVisible = tf;
-            Up5.IsVisible = tf;
-            Up25.IsVisible = tf;
-            Up100.IsVisible = tf;
-            ToggleBtn.IsVisible = tf;
-            ClearBtn.IsVisible = tf;
+            DealButton.IsVisible = visible;
+            RepeatButton.IsVisible = visible;
+            Up5.IsVisible = visible;
+            Up25.IsVisible = visible;
+            Up100.IsVisible = visible;
+            ToggleBtn.IsVisible = visible;
+            ClearBtn.IsVisible = visible;
 
             Unlock();
         }
@@ -514,7 +514,7 @@ namespace UltimateTexasHoldem
             }
         }
 
-        private bool IsUnderLimit(int v, string styleId)
+        private bool IsUnderLimit(int amount, string styleId)
         {
             float amt;
 
@@ -527,7 +527,7 @@ namespace UltimateTexasHoldem
                 amt = Bank.Trips;
             }
 
-            if (amt + v > 500)
+            if (amt + amount > 500)
             {
                 OverLimit();
                 return false;
@@ -588,7 +588,7 @@ namespace UltimateTexasHoldem
                 }
             }
             //updates the text labels and buttons
-            UpdateBetLables();
+            UpdateBetLabels();
         }
 
         private async void SpinButton_Clicked(object sender, EventArgs e)
@@ -614,7 +614,7 @@ namespace UltimateTexasHoldem
             PlaySound(splayer, 1);
         }
 
-        public void UpdateBetLables()
+        public void UpdateBetLabels()
         {
             SetTextColor(pBank, Color.Goldenrod);
             UpdateBankBalance();
@@ -709,7 +709,7 @@ namespace UltimateTexasHoldem
                     Bank.Trips = Bank.PreviousTrips;
                     Bank.Balance = Bank.Balance - (Bank.Ante + Bank.Blind + Bank.Trips);
 
-                    UpdateBetLables();
+                    UpdateBetLabels();
 
                     DealButton_Clicked(sender, e);
                 }                
@@ -866,7 +866,7 @@ namespace UltimateTexasHoldem
             ToggleBtn.StyleId = "ante";
             ToggleBtn.Source = "ToggleAnteBtn.png";
 
-            UpdateBetLables();
+            UpdateBetLabels();
             LoadAdVideo();
             if(Bank.Balance < 15 && !NoAds)
             {
@@ -961,7 +961,7 @@ namespace UltimateTexasHoldem
             ToggleBtn.StyleId = "ante";
             ToggleBtn.Source = "ToggleAnteBtn.png";
 
-            UpdateBetLables();
+            UpdateBetLabels();
             LoadAdVideo();
         }
 
@@ -1016,23 +1016,23 @@ namespace UltimateTexasHoldem
             }
         }
 
-        private async Task LabelFadeTo(Label img, int repeat)
+        private async Task LabelFadeTo(Label label, int repeat)
         {
             int count = 0;
 
             while (count < repeat + 1)
             {
-                await img.FadeTo(0, 300);
-                await img.FadeTo(1, 300);
+                await label.FadeTo(0, 300);
+                await label.FadeTo(1, 300);
                 count += 1;
             }
         }
 
-            private void DisplayWinningHandText(string v)
+            private void DisplayWinningHandText(string winner)
         {
             string handRank = "";
 
-            switch (v)
+            switch (winner)
             {
                 case "D":
                     handRank = Game.dealerResults.Rank.Text;

@@ -17,7 +17,7 @@ namespace UltimateTexasHoldem
         private ISimpleAudioPlayer rdplayer = CrossSimpleAudioPlayer.Current;
         readonly Deck Game = new Deck();
         readonly Bank rdBank = new Bank();
-        MainPage mprd;
+        MainPage mainPage;
         public int highCard;
         public int lowCard;
         public int midCard;
@@ -67,14 +67,14 @@ namespace UltimateTexasHoldem
         public RedDog(MainPage m)
         {
        
-                mprd = m;
+                mainPage = m;
 
                 InitializeComponent();
 
                 rdplayer.Stop();
                 rdplayer.Dispose();
                 rdplayer = CrossSimpleAudioPlayer.CreateSimpleAudioPlayer();
-                if (mprd.IsSfxMute) { rdplayer.Volume = 0; }
+                if (mainPage.IsSfxMute) { rdplayer.Volume = 0; }
 
             rdGameLimit = 5;
 
@@ -86,12 +86,12 @@ namespace UltimateTexasHoldem
 
         private void InitGame()
         {
-            UpdateBetLables();
+            UpdateBetLabels();
 
             RaiseControlsEnabled(false);
             BetControlsEnabled(true);
 
-            Game.cardQue.Clear();
+            Game.cardQueue.Clear();
             Game.communityHand.Clear();
             Game.Outcome = null;
             
@@ -344,7 +344,7 @@ namespace UltimateTexasHoldem
             gamesRemain.Text = "Bonus Games Remaining: " + rdgamesremain.ToString();
 
 
-            UpdateBetLables();
+            UpdateBetLabels();
 
             RaiseControlsEnabled(false);
             BetControlsEnabled(true);
@@ -387,32 +387,32 @@ namespace UltimateTexasHoldem
                
                 rdBank.Balance -= rdBank.Ante;
 
-                UpdateBetLables();
+                UpdateBetLabels();
 
                 DealButton_Clicked(sender, e);
             }
         }
 
-        private void RaiseControlsEnabled(bool v)
+        private void RaiseControlsEnabled(bool enabled)
         {
 
-            DealButton.IsVisible = !v;
+            DealButton.IsVisible = !enabled;
 
-            CheckButton.IsVisible =v;
+            CheckButton.IsVisible =enabled;
 
-            Bet1xButton.IsVisible = v;
+            Bet1xButton.IsVisible = enabled;
 
 
         }
 
-        private void BetControlsEnabled(bool v)
+        private void BetControlsEnabled(bool enabled)
         {
-            ClearBtn.IsEnabled = v;
-            Up5.IsEnabled = v;
-            Up25.IsEnabled = v;
-            Bet1xButton.IsEnabled = v;
+            ClearBtn.IsEnabled = enabled;
+            Up5.IsEnabled = enabled;
+            Up25.IsEnabled = enabled;
+            Bet1xButton.IsEnabled = enabled;
 
-            if (v)
+            if (enabled)
             {
                 ClearBtn.Source = ImageSource.FromFile("drawable/ClearBtn.png");
                 Bet1xButton.Source = ImageSource.FromFile("drawable/RaiseBtn.png");
@@ -428,8 +428,8 @@ namespace UltimateTexasHoldem
             }
         }
 
-        // updates all bet lables
-        public void UpdateBetLables()
+        // updates all bet labels
+        public void UpdateBetLabels()
         {
             SetTextColor(pRedDogBank, Color.Goldenrod);
 
@@ -454,13 +454,13 @@ namespace UltimateTexasHoldem
 
         private async void UpdateBankBalance()
         {
-            string x = GetpRedDogBankTextVal();
+            string bankText = GetpRedDogBankTextVal();
 
             float currentBankText = 0;
 
             try
             {
-                currentBankText = float.Parse(x, NumberStyles.Currency);
+                currentBankText = float.Parse(bankText, NumberStyles.Currency);
             }
             catch (Exception)
             {
@@ -475,9 +475,9 @@ namespace UltimateTexasHoldem
                 winAmt = rdBank.Balance - currentBankText;
             }
 
-                Random winsoundgenerator = new Random();
+                Random winSoundGenerator = new Random();
 
-            int winmoney = winsoundgenerator.Next(1, 5);
+            int winSound = winSoundGenerator.Next(1, 5);
 
             decimal win = Convert.ToDecimal(winAmt);
             
@@ -499,7 +499,7 @@ namespace UltimateTexasHoldem
                 }
                 else
                 {
-                    switch (winmoney)
+                    switch (winSound)
                     {
                         case 1:
                             LoadSound(winMoney2);
@@ -676,9 +676,9 @@ namespace UltimateTexasHoldem
         }
 
 
-        private bool NotGreaterThanAnte(int v)
+        private bool NotGreaterThanAnte(int amount)
         {
-            if ((rdBank.Play + v) > rdBank.Ante)
+            if ((rdBank.Play + amount) > rdBank.Ante)
             {
                 DisplayAlert("Raise", "Amount can't exceed Ante", "OK");
                 return false;
@@ -687,9 +687,9 @@ namespace UltimateTexasHoldem
             return true;
         }
 
-        private bool IsUnderLimit(int v)
+        private bool IsUnderLimit(int amount)
         {
-            if ((rdBank.Ante + v) > 50)
+            if ((rdBank.Ante + amount) > 50)
             {
 
                 OverLimit();
@@ -748,7 +748,7 @@ namespace UltimateTexasHoldem
 
 
 
-            UpdateBetLables();
+            UpdateBetLabels();
 
         }
 
@@ -769,13 +769,13 @@ namespace UltimateTexasHoldem
             }
         }
 
-        private void PlaySound(ISimpleAudioPlayer rdplayer, int v)
+        private void PlaySound(ISimpleAudioPlayer rdplayer, int times)
         {
             rdplayer.Play();
 
             int j = 1;
 
-            while (j < v)
+            while (j < times)
             {
 
                 while (rdplayer.IsPlaying == true)
@@ -800,19 +800,19 @@ namespace UltimateTexasHoldem
 
         private string GetpRedDogBankTextVal()
         {
-            string x = pRedDogBank.Text;
+            string bankText = pRedDogBank.Text;
 
-            if (x == "")
+            if (bankText == "")
             {
-                x = "0";
+                bankText = "0";
             }
 
-            if (x.Contains("$"))
+            if (bankText.Contains("$"))
             {
-                x = x.Remove(0, 1);
+                bankText = bankText.Remove(0, 1);
             }
 
-            return x;
+            return bankText;
         }
 
         private void SetTextColor(Label _label, Color _color)
@@ -843,9 +843,9 @@ namespace UltimateTexasHoldem
 
         #region Load Media
 
-        private Stream GetStreamFromFile(string v)
+        private Stream GetStreamFromFile(string fileName)
         {
-            return typeof(App).GetTypeInfo().Assembly.GetManifestResourceStream("UltimateTexasHoldem." + v);
+            return typeof(App).GetTypeInfo().Assembly.GetManifestResourceStream("UltimateTexasHoldem." + fileName);
         }
 
         #endregion
@@ -857,7 +857,7 @@ namespace UltimateTexasHoldem
 
         private void GoBackToGame()
         {
-            mprd.PrizeIndex = (int)rdBank._balance;
+            mainPage.PrizeIndex = (int)rdBank._balance;
 
             rdplayer.Dispose();
 
