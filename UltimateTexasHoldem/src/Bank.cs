@@ -24,9 +24,9 @@ namespace UltimateTexasHoldem
 		{
 			int value = (int)this.Balance;
 			if (Application.Current.Properties.ContainsKey("bankBalance"))
-				Application.Current.Properties["bankBalance"] = Convert.ToInt32(value);
+				Application.Current.Properties["bankBalance"] = value;
 			else
-				Application.Current.Properties.Add("bankBalance", Convert.ToInt32(value));
+				Application.Current.Properties.Add("bankBalance", value);
 
 			Application.Current.SavePropertiesAsync();
 		}

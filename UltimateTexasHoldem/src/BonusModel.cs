@@ -34,13 +34,10 @@ namespace UltimateTexasHoldem
                 GetValues().Cast<object>().ToList(),
             };
 
-            // The parameter carries column, row and a list of ints; the list is not read.
+            // The parameter carries column, row and a list of ints; only the row is read.
             this.ItemSelectedCommand = new Command<Tuple<int, int, IList<int>>>(tuple =>
             {
-                var selectedColumn = tuple.Item1;
                 var selectedRow = tuple.Item2;
-
-                var item = this.ItemsSource[selectedColumn][selectedRow];
 
                 // Holds the row index as text, not the image name: picking Free300 gives "2".
                 this.SelectedItem = selectedRow.ToString();

@@ -71,8 +71,7 @@ namespace UltimateTexasHoldem
         private Stream GetStreamFromFile(string fileName)
         {
             Assembly assembly = typeof(App).GetTypeInfo().Assembly;
-            Stream ManifestResourceStream = assembly.GetManifestResourceStream("UltimateTexasHoldem." + fileName);
-            return ManifestResourceStream;
+            return assembly.GetManifestResourceStream("UltimateTexasHoldem." + fileName);
         }
 
         void btnReturn_Clicked(object sender, EventArgs e)
@@ -86,7 +85,7 @@ namespace UltimateTexasHoldem
             if (btnReturn.Opacity < 1)
                 return;
             bsplayer.Dispose();
-            mainPage.PrizeIndex = ((List<int>)SlotPicker.SelectedItemsIndex)[0];
+            mainPage.PrizeIndex = SlotPicker.SelectedItemsIndex[0];
             Navigation.PopModalAsync();
         }
     }

@@ -57,7 +57,6 @@ namespace UltimateTexasHoldem
 				List<float> table2 = new List<float> { 50, 40, 30, 8, 6, 5, 3 };
 				List<float> table3 = new List<float> { 50, 40, 30, 9, 7, 4, 3 };
 				List<float> table4 = new List<float> { 50, 40, 20, 7, 6, 5, 3 };
-				List<float> table5 = new List<float> { };
 
 				Blind.Straight = 1;
 				Blind.Flush = 1.5f;
@@ -591,11 +590,11 @@ namespace UltimateTexasHoldem
 					decimal tempScore = 0;
 					foreach (var c in r.BestHand)
 					{
-						if (i == 0) { tempScore = (decimal)c.Rank * (decimal)0.01; }
-						if (i == 1) { tempScore += (decimal)c.Rank * (decimal)0.0001; }
-						if (i == 2) { tempScore += (decimal)c.Rank * (decimal)0.000001; }
-						if (i == 3) { tempScore += (decimal)c.Rank * (decimal)0.00000001; }
-						if (i == 4) { tempScore += (decimal)c.Rank * (decimal)0.0000000001; }
+						if (i == 0) { tempScore = c.Rank * 0.01m; }
+						if (i == 1) { tempScore += c.Rank * 0.0001m; }
+						if (i == 2) { tempScore += c.Rank * 0.000001m; }
+						if (i == 3) { tempScore += c.Rank * 0.00000001m; }
+						if (i == 4) { tempScore += c.Rank * 0.0000000001m; }
 						i += 1;
 					}
 					score = 6 + tempScore;
@@ -645,14 +644,14 @@ namespace UltimateTexasHoldem
 				if (highcard2 > 0)
 				{
 					//Full House, Two Pair
-					highCard1Score = (decimal)highcard1 / 100m;
-					highCard2Score = (decimal)highcard2 / 1000m;
+					highCard1Score = highcard1 / 100m;
+					highCard2Score = highcard2 / 1000m;
 					_score = _score + highCard1Score + highCard2Score + kickerScore;
 
 				}
 				else if (highcard1 > 0)
 				{
-					highCard1Score = (decimal)highcard1 / 100m;
+					highCard1Score = highcard1 / 100m;
 					_score = _score + highCard1Score + kickerScore;
 				}
 
@@ -667,11 +666,11 @@ namespace UltimateTexasHoldem
 				decimal tempScore = 0;
 				foreach (var c in best5)
 				{
-					if (i == 0) { tempScore = (decimal)c.Rank * (decimal)0.01; }
-					if (i == 1) { tempScore += (decimal)c.Rank * (decimal)0.0001; }
-					if (i == 2) { tempScore += (decimal)c.Rank * (decimal)0.000001; }
-					if (i == 3) { tempScore += (decimal)c.Rank * (decimal)0.00000001; }
-					if (i == 4) { tempScore += (decimal)c.Rank * (decimal)0.0000000001; }
+					if (i == 0) { tempScore = c.Rank * 0.01m; }
+					if (i == 1) { tempScore += c.Rank * 0.0001m; }
+					if (i == 2) { tempScore += c.Rank * 0.000001m; }
+					if (i == 3) { tempScore += c.Rank * 0.00000001m; }
+					if (i == 4) { tempScore += c.Rank * 0.0000000001m; }
 					i += 1;
 				}
 
@@ -681,7 +680,7 @@ namespace UltimateTexasHoldem
 			private decimal GetKickerScore(List<Card> kickers)
 			{
 				//initial value to temper our equal hands that have kickers
-				decimal kickerScore = (decimal)0.00000000000000001;
+				decimal kickerScore = 0.00000000000000001m;
 
 				//stack up kickers from 0 to 6 index, so at 0.00001, at 000001, at 0000001 ready for 7 card version
 				int c;
@@ -692,13 +691,13 @@ namespace UltimateTexasHoldem
 
 					switch (x)
 					{
-						case 0: kickerScore = kickerScore + ((decimal)c / 100000m); break;
-						case 1: kickerScore = kickerScore + ((decimal)c / 10000000m); break;
-						case 2: kickerScore = kickerScore + ((decimal)c / 1000000000m); break;
-						case 3: kickerScore = kickerScore + ((decimal)c / 100000000000m); break;
-						case 4: kickerScore = kickerScore + ((decimal)c / 10000000000000m); break;
-						case 5: kickerScore = kickerScore + ((decimal)c / 1000000000000000m); break;
-						case 6: kickerScore = kickerScore + ((decimal)c / 100000000000000000m); break;
+						case 0: kickerScore = kickerScore + (c / 100000m); break;
+						case 1: kickerScore = kickerScore + (c / 10000000m); break;
+						case 2: kickerScore = kickerScore + (c / 1000000000m); break;
+						case 3: kickerScore = kickerScore + (c / 100000000000m); break;
+						case 4: kickerScore = kickerScore + (c / 10000000000000m); break;
+						case 5: kickerScore = kickerScore + (c / 1000000000000000m); break;
+						case 6: kickerScore = kickerScore + (c / 100000000000000000m); break;
 					}
 				}
 
@@ -758,7 +757,7 @@ namespace UltimateTexasHoldem
 
 			public string DetermineOutcome()
 			{
-				if (dealerResults.BestHand == playerResults.BestHand) { return "Push"; };
+				if (dealerResults.BestHand == playerResults.BestHand) { return "Push"; }
 
 				if (dealerResults.Rank.Score > playerResults.Rank.Score)
 				{

@@ -29,11 +29,11 @@ namespace UltimateTexasHoldem
 
                 if(val > 99999)
                 {
-                    pBank.FontSize =  Device.GetNamedSize(NamedSize.Micro, (typeof(Label)));
+                    pBank.FontSize =  Device.GetNamedSize(NamedSize.Micro, typeof(Label));
                     pBank.Scale = 1.75;
                     return;
                 }
-                pBank.FontSize = Device.GetNamedSize(NamedSize.Subtitle, (typeof(Label)));
+                pBank.FontSize = Device.GetNamedSize(NamedSize.Subtitle, typeof(Label));
                 pBank.Scale = 1;
                 return;
             }

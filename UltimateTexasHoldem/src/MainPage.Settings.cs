@@ -823,7 +823,7 @@ namespace UltimateTexasHoldem
             Random winSoundGenerator = new Random();
             int winSound = winSoundGenerator.Next(1, 5);
             decimal amt = Convert.ToDecimal(winAmt);
-            if (Game.Outcome != "") { gResult.Text += "\nWin: " + Convert.ToString(amt.ToString("C0")); }
+            if (Game.Outcome != "") { gResult.Text += "\nWin: " + amt.ToString("C0"); }
 
             if (Game.Outcome == "Player Wins" || Bank.TripsPay > 0)
             {

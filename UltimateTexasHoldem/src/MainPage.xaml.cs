@@ -114,15 +114,15 @@ namespace UltimateTexasHoldem
 
         private void ClearCards()
         {
-            p1x.Source = ImageSource.FromResource("UltimateTexasHoldem.Images.JPEG.cardOutline.png");
-            p2x.Source = ImageSource.FromResource("UltimateTexasHoldem.Images.JPEG.cardOutline.png");
-            c1x.Source = ImageSource.FromResource("UltimateTexasHoldem.Images.JPEG.cardOutline.png");
-            c2x.Source = ImageSource.FromResource("UltimateTexasHoldem.Images.JPEG.cardOutline.png");
-            c3x.Source = ImageSource.FromResource("UltimateTexasHoldem.Images.JPEG.cardOutline.png");
-            c4x.Source = ImageSource.FromResource("UltimateTexasHoldem.Images.JPEG.cardOutline.png");
-            c5x.Source = ImageSource.FromResource("UltimateTexasHoldem.Images.JPEG.cardOutline.png");
-            d1x.Source = ImageSource.FromResource("UltimateTexasHoldem.Images.JPEG.cardOutline.png");
-            d2x.Source = ImageSource.FromResource("UltimateTexasHoldem.Images.JPEG.cardOutline.png");
+            p1x.Source = ImageSource.FromResource(imageLoc + "cardOutline.png");
+            p2x.Source = ImageSource.FromResource(imageLoc + "cardOutline.png");
+            c1x.Source = ImageSource.FromResource(imageLoc + "cardOutline.png");
+            c2x.Source = ImageSource.FromResource(imageLoc + "cardOutline.png");
+            c3x.Source = ImageSource.FromResource(imageLoc + "cardOutline.png");
+            c4x.Source = ImageSource.FromResource(imageLoc + "cardOutline.png");
+            c5x.Source = ImageSource.FromResource(imageLoc + "cardOutline.png");
+            d1x.Source = ImageSource.FromResource(imageLoc + "cardOutline.png");
+            d2x.Source = ImageSource.FromResource(imageLoc + "cardOutline.png");
         }
 
         private async Task Flop()
@@ -230,10 +230,7 @@ namespace UltimateTexasHoldem
         private System.IO.Stream GetStreamFromFile(string fileName)
         {
             var assembly = typeof(App).GetTypeInfo().Assembly;
-            var names = assembly.GetManifestResourceNames();
-            var stream = assembly.GetManifestResourceStream("UltimateTexasHoldem." + fileName);
-
-            return stream;
+            return assembly.GetManifestResourceStream("UltimateTexasHoldem." + fileName);
         }
 
         #region Deal/Repeat Buttons
@@ -383,7 +380,7 @@ namespace UltimateTexasHoldem
                 pBank.Text = Convert.ToString(Bank.Balance);
                 pPlay.Text = Bank.Play.ToString();
                 Bank.TotalBet = this.GetBankTotal();
-                gResult.Text = gResult.Text = "Total Bet: " + Bank.TotalBet.ToString();
+                gResult.Text = "Total Bet: " + Bank.TotalBet.ToString();
 
                 DealCommunity(5);
             }
@@ -423,7 +420,7 @@ namespace UltimateTexasHoldem
                 pBank.Text = Convert.ToString(Bank.Balance);
                 pPlay.Text = Bank.Play.ToString();
                 Bank.TotalBet = this.GetBankTotal();
-                gResult.Text = gResult.Text = "Total Bet: " + Bank.TotalBet.ToString();
+                gResult.Text = "Total Bet: " + Bank.TotalBet.ToString();
 
                 DealCommunity(0);
         }
@@ -445,7 +442,7 @@ namespace UltimateTexasHoldem
                 pBank.Text = Convert.ToString(Bank.Balance);
                 pPlay.Text = Bank.Play.ToString();
                 Bank.TotalBet = this.GetBankTotal();
-                gResult.Text = gResult.Text = "Total Bet: " + Bank.TotalBet.ToString();
+                gResult.Text = "Total Bet: " + Bank.TotalBet.ToString();
 
                 //turn/reveal
                 DealCommunity(22);
@@ -641,7 +638,7 @@ namespace UltimateTexasHoldem
             Bank.TotalBet = this.GetBankTotal();
             if (Bank.Ante > 0 || Bank.Trips > 0)
             {
-                gResult.Text = gResult.Text = "Total Bet: " + Bank.TotalBet.ToString();
+                gResult.Text = "Total Bet: " + Bank.TotalBet.ToString();
             }
         }
 
@@ -690,7 +687,7 @@ namespace UltimateTexasHoldem
         private void RepeatButton_Clicked(object sender, EventArgs e)
         {
             var num = Bank.Balance - ((Bank.PreviousBet * 3) + Bank.PreviousTrips);
-            if ((num) < 0)
+            if (num < 0)
             {
                 DisplayAlert("Bank Error", "Not enough funds to repeat previous bet.", "OK");
             }
@@ -759,7 +756,7 @@ namespace UltimateTexasHoldem
 
             if (resultsx.IsVisible || resultsAltx.IsVisible)
             {
-                pResults.Text = "Player: " + Game.playerResults.Rank.Text; ;
+                pResults.Text = "Player: " + Game.playerResults.Rank.Text;
                 dResults.Text = "Dealer: " + Game.dealerResults.Rank.Text;
             }
             #endregion
@@ -783,7 +780,7 @@ namespace UltimateTexasHoldem
             }
 
             Bank.TotalBet = this.GetBankTotal();
-            gResult.Text = gResult.Text = "Total Bet: " + Bank.TotalBet.ToString();
+            gResult.Text = "Total Bet: " + Bank.TotalBet.ToString();
 
             if (Game.Outcome == "Dealer Wins" || Game.Outcome == "Player Wins")
             {
@@ -928,7 +925,7 @@ namespace UltimateTexasHoldem
             }
 
             Bank.TotalBet = this.GetBankTotal();
-            gResult.Text = gResult.Text = "Total Bet: " + Bank.TotalBet.ToString();
+            gResult.Text = "Total Bet: " + Bank.TotalBet.ToString();
 
             gResult.Text = gResult.Text + "\nPlayer Folds.";
 

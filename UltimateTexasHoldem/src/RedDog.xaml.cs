@@ -22,7 +22,7 @@ namespace UltimateTexasHoldem
         public int lowCard;
         public int midCard;
         private int spread;
-        public string selectedCardBack = "blue_back.png";
+        public string selectedCardBack = blueback;
 
         private int rdGameCount;
         private int rdGameLimit;
@@ -483,7 +483,7 @@ namespace UltimateTexasHoldem
             
             if (!string.IsNullOrEmpty(Game.Outcome))
             {
-                gResult.Text += "\nWin: " + Convert.ToString(win.ToString("C0"));
+                gResult.Text += "\nWin: " + win.ToString("C0");
             }
 
             
@@ -601,7 +601,7 @@ namespace UltimateTexasHoldem
                     LoadSound(increaseBet);
                     PlaySound(rdplayer, 1);
                     await Up5anima.TranslateTo(-moveX, -moveY, 200);
-                    await Up5anima.TranslateTo(moveX, moveY, 000);
+                    await Up5anima.TranslateTo(moveX, moveY, 0);
                     AdjustBets("Bet", 5, "+");
                 }
 
@@ -617,7 +617,7 @@ namespace UltimateTexasHoldem
                     LoadSound(increaseBet);
                     PlaySound(rdplayer, 1);
                     await Up5anima.TranslateTo(-moveX, -moveY, 200);
-                    await Up5anima.TranslateTo(moveX, moveY, 000);
+                    await Up5anima.TranslateTo(moveX, moveY, 0);
 
                     AdjustBets("Raise", 5, "+");
 
@@ -649,7 +649,7 @@ namespace UltimateTexasHoldem
                     moveY = Up25.Y - antex.Y;
 
                     await Up25anima.TranslateTo(-moveX, -moveY, 200);
-                    await Up25anima.TranslateTo(moveX, moveY, 000);
+                    await Up25anima.TranslateTo(moveX, moveY, 0);
 
                     AdjustBets("Bet", 25, "+");
                 }
@@ -665,7 +665,7 @@ namespace UltimateTexasHoldem
                     moveY = Up25.Y - raise.Y;
 
                     await Up25anima.TranslateTo(-moveX, -moveY, 200);
-                    await Up25anima.TranslateTo(moveX, moveY, 000);
+                    await Up25anima.TranslateTo(moveX, moveY, 0);
                     AdjustBets("Raise", 25, "+");
 
                     CheckButton.Source = ImageSource.FromFile("drawable/CheckBtnDisable.png");
@@ -710,7 +710,7 @@ namespace UltimateTexasHoldem
 
             if (type == "Bet")
             {
-                if ((sign == "+"))
+                if (sign == "+")
                 {
                     if ((rdBank.Balance - amount) >= 0)
                     {
@@ -857,7 +857,7 @@ namespace UltimateTexasHoldem
 
         private void GoBackToGame()
         {
-            mainPage.PrizeIndex = (int)rdBank._balance;
+            mainPage.PrizeIndex = (int)rdBank.Balance;
 
             rdplayer.Dispose();
 
